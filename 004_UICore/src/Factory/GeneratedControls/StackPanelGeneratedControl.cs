@@ -1,0 +1,23 @@
+using System.Windows;
+using FunctionalExtensions;
+using System.Windows.Controls;
+using UI.Core.Factory.Base;
+
+namespace UI.Core.Factory.GeneratedControls
+{
+    class StackPanelGeneratedControl : GeneratedControlBase
+    {
+        /// <summary>
+        /// Builds a stack panel that lays its children out horizontally.
+        /// </summary>
+        public static Result<FrameworkElementFactory> Default()
+        {
+            return new StackPanelGeneratedControl()
+            .GenerateControl<StackPanel>()
+            .OnSuccess(stackpanel =>
+            {
+                stackpanel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            });
+        }
+    }
+}

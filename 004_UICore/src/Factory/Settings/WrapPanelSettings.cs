@@ -1,0 +1,9 @@
+namespace UI.Core.Factory.Settings
+{
+	/// <summary>
+	/// Carries only the shared base settings.
+	/// </summary>
+	public class WrapPanelSettings: UiControlSettingsBase
+	{
+	}
+}
