@@ -2,8 +2,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using FunctionalExtensions;
 using NORBETRA.Portation;
+using SerialPortWrapper.Commands;
+using SerialPortWrapper.Interfaces;
+using SerialPortWrapper.Links.BlueToothLink;
+using SerialPortWrapper.Links.SerialPortLink;
 
 namespace Example
 {
@@ -15,8 +20,18 @@ namespace Example
             {
                 case "store" when args.Length > 2:
                     return Store(args[1], args.Skip(2).ToArray());
+                case "serial" when args.Length > 2:
+                    return Link(new SerialPortLink(), new SerialPortLinkConfiguration
+                    {
+                        SerialPortName = args[1], SerialPortBaudRate = 115200, SerialPortStopBits = System.IO.Ports.StopBits.One,
+                        SerialPortReadTimeout = 5000, SerialPortWriteTimeout = 5000
+                    }, args[2]);
+                case "bluetooth" when args.Length > 2:
+                    return Link(new BlueToothLink(), new BlueToothLinkConfiguration { DeviceName = args[1] }, args[2]);
                 default:
                     Console.WriteLine("usage: Example.exe store <file> <id>=<value>...");
+                    Console.WriteLine("       Example.exe serial <port> <command>");
+                    Console.WriteLine("       Example.exe bluetooth <device name> <command>");
                     return 2;
             }
         }
@@ -25,6 +40,30 @@ namespace Example
         {
             Console.WriteLine(result.IsSuccess ? $"{what}: ok" : $"{what}: failed: {result.Error}");
             return result.IsSuccess ? 0 : 1;
+        }
+
+        private class TextCommand : CommanBase
+        {
+            public TextCommand(string text) : base(text)
+            {
+            }
+        }
+
+        private static int Link(ILink link, IConfiguration configuration, string command)
+        {
+            var token = new CancellationTokenSource(TimeSpan.FromSeconds(30)).Token;
+            link.Configure(configuration);
+            var ports = link.GetAvaliablePorts(token).Result;
+            Console.WriteLine("available: " + (ports.HasValue ? string.Join(", ", ports.Value) : "none"));
+            var failed = Print("connect", link.Connect(token).Result);
+            if (failed == 0)
+            {
+                failed += Print("write " + command, link.WriteAsync(new TextCommand(command), token).Result);
+                var reply = link.ReadAsync(token).Result;
+                Console.WriteLine(reply.HasValue ? "reply: " + reply.Value.ResponseText : "reply: none");
+                failed += reply.HasValue ? 0 : 1;
+            }
+            return failed + Print("disconnect", link.Disconnect(token).Result) == 0 ? 0 : 1;
         }
 
         private static int Store(string file, string[] pairs)

@@ -52,9 +52,6 @@ namespace FunctionalExtensions
         public static Result OnSuccess(this Result result, Func<Result> func) =>
             result.IsSuccess ? func() : result;
 
-        public static Result<K> OnSuccess<K>(this Result result, Func<Result<K>> func) =>
-            result.IsSuccess ? func() : Result.Fail<K>(result.Error);
-
         public static async Task<Result> OnSuccess<T>(this Result<T> result, Func<T, Task<Result>> func) =>
             result.IsSuccess ? await func(result.Value) : result;
 
@@ -68,7 +65,7 @@ namespace FunctionalExtensions
         }
 
         /// <summary>On failure gives the function's result in place of this one.</summary>
-        public static R OnFailure<R>(this R result, Func<R> func) where R : Result =>
+        public static Result<T> OnFailure<T, R>(this Result<T> result, Func<R> func) where R : Result<T> =>
             result.IsFailure ? func() : result;
 
         /// <summary>Gives the value on success and the function's value on failure.</summary>

@@ -1,6 +1,8 @@
+using SerialPortWrapper.Interfaces;
+
 namespace SerialPortWrapper.Commands
 {
-    public abstract class CommanBase  {
+    public abstract class CommanBase : ICommand {
 
         public string CommandText { get; private set; }
 
@@ -18,6 +20,8 @@ namespace SerialPortWrapper.Commands
             // The text is encoded as UTF-8, so a non-ASCII character takes more than one byte.
             get { return System.Text.Encoding.UTF8.GetBytes(Command); }
         }
+
+        public byte[] Bytes => CommandBytes;
     }
 
 }

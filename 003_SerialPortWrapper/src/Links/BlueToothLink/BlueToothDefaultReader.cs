@@ -14,8 +14,6 @@ namespace SerialPortWrapper.Links.BlueToothLink
 
     using log4net;
 
-    using Microsoft.Threading.Tasks;
-
     using SerialPortWrapper.Interfaces;
     using SerialPortWrapper.Response;
 
@@ -44,7 +42,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
                 {
                     // This delay throws if the token is cancelled while waiting, instead of
                     // falling through to the timeout branch below.
-                    await TaskEx.Delay(1000, cancellationToken);
+                    await Task.Delay(1000, cancellationToken);
                     count++;
                     if (count > 3)
                     {

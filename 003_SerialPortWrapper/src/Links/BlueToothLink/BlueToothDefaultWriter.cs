@@ -13,8 +13,6 @@ namespace SerialPortWrapper.Links.BlueToothLink
 
     using log4net;
 
-    using Microsoft.Threading.Tasks;
-
     using SerialPortWrapper.Interfaces;
 
     internal class BlueToothDefaultWriter : IWriter<BluetoothClient>

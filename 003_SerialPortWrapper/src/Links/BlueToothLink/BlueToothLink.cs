@@ -9,7 +9,6 @@ using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
 using InTheHand.Net.Sockets;
 using log4net;
-using Microsoft.Runtime.CompilerServices;
 using SerialPortWrapper.Interfaces;
 using SerialPortWrapper.Response;
 

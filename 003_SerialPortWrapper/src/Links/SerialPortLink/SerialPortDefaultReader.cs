@@ -43,7 +43,7 @@ namespace SerialPortWrapper.Links.SerialPortLink
                 bytesRead += readResult.Value;
 
                 //NB: Delay is intended to give the serial port some time to process incoming bytes
-                await TaskEx.Delay(100, cancellationToken);
+                await Task.Delay(100, cancellationToken);
 
                 // A line still quiet after the 100 ms pause is taken as the end of the reply.
                 if (serialPort.BytesToRead == 0)

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using log4net;
-using Microsoft.Runtime.CompilerServices;
 using SerialPortWrapper.Interfaces;
 using FunctionalExtensions;
 

@@ -1,0 +1,22 @@
+/* LD_PRELOAD shim for Mono's SerialPort on a pseudo-terminal: the modem-line ioctls (DTR/RTS)
+   fail on a pty with ENOTTY; this makes them answer 0 so that Open, reads and writes work. */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <stdarg.h>
+#include <sys/ioctl.h>
+
+int ioctl(int fd, unsigned long request, ...)
+{
+    static int (*real_ioctl)(int, unsigned long, void *);
+    va_list args;
+    va_start(args, request);
+    void *arg = va_arg(args, void *);
+    va_end(args);
+    if (!real_ioctl) real_ioctl = (int (*)(int, unsigned long, void *))dlsym(RTLD_NEXT, "ioctl");
+    int result = real_ioctl(fd, request, arg);
+    if (result < 0 && (request == TIOCMGET || request == TIOCMSET || request == TIOCMBIS || request == TIOCMBIC)) {
+        if (request == TIOCMGET) *(int *)arg = 0;
+        return 0;
+    }
+    return result;
+}
