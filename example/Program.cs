@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using FirmwareUpdated.Protocol;
 using FunctionalExtensions;
 using NORBETRA.Portation;
 using SerialPortWrapper.Commands;
@@ -28,10 +29,16 @@ namespace Example
                     }, args[2]);
                 case "bluetooth" when args.Length > 2:
                     return Link(new BlueToothLink(), new BlueToothLinkConfiguration { DeviceName = args[1] }, args[2]);
+                case "gps-info" when args.Length > 1:
+                    return GpsInfo(args[1]);
+                case "gps-upload" when args.Length > 2:
+                    return GpsUpload(args[1], args[2]);
                 default:
                     Console.WriteLine("usage: Example.exe store <file> <id>=<value>...");
                     Console.WriteLine("       Example.exe serial <port> <command>");
                     Console.WriteLine("       Example.exe bluetooth <device name> <command>");
+                    Console.WriteLine("       Example.exe gps-info <port>");
+                    Console.WriteLine("       Example.exe gps-upload <port> <file>");
                     return 2;
             }
         }
@@ -64,6 +71,39 @@ namespace Example
                 failed += reply.HasValue ? 0 : 1;
             }
             return failed + Print("disconnect", link.Disconnect(token).Result) == 0 ? 0 : 1;
+        }
+
+        private static int GpsInfo(string portName)
+        {
+            using (var gps = new GpsSerialPort { PortName = portName })
+            using (var versionReceived = new ManualResetEventSlim())
+            {
+                string version = null, imei = null;
+                gps.CodeVersionReceived += (sender, e) => { version = e.CodeVersion; versionReceived.Set(); };
+                gps.ImeiReceived += (sender, e) => imei = e.Imei;
+                gps.GetPeriodicInfo();
+                versionReceived.Wait(TimeSpan.FromSeconds(1));
+                Console.WriteLine("code version: " + (version ?? "none"));
+                Console.WriteLine("IMEI: " + (imei ?? "none"));
+                return version != null && imei != null ? 0 : 1;
+            }
+        }
+
+        private static int GpsUpload(string portName, string file)
+        {
+            using (var gps = new GpsSerialPort { PortName = portName })
+            using (var ended = new ManualResetEventSlim())
+            {
+                var failed = false;
+                gps.FileTransmissionProgressChanged += (sender, e) => Console.WriteLine($"{e.State} {e.ProgressPercentage}");
+                gps.Timeout += (sender, e) => { Console.WriteLine("Timeout"); failed = true; ended.Set(); };
+                gps.Error += (sender, e) => { Console.WriteLine("Error: " + e.Error.Message); failed = true; ended.Set(); };
+                gps.DeviceFound += (sender, e) => { Console.WriteLine($"device found on {e.PortName}: {e.Found}"); failed = true; ended.Set(); };
+                gps.PortClosedByDevice += (sender, e) => { Console.WriteLine("PortClosedByDevice"); ended.Set(); };
+                gps.SendFile(File.ReadAllBytes(file), Path.GetFileName(file));
+                ended.Wait();
+                return failed ? 1 : 0;
+            }
         }
 
         private static int Store(string file, string[] pairs)

@@ -7,7 +7,7 @@ using FirmwareUpdated.Protocol.YModem;
 using System.Threading;
 using System.Text;
 using System.Linq;
-using Teltonika.Logging;
+using log4net;
 using Teltonika.IO.SerialPort;
 using System.Collections.Generic;
 using System.Management;
