@@ -10,6 +10,9 @@ using SerialPortWrapper.Commands;
 using SerialPortWrapper.Interfaces;
 using SerialPortWrapper.Links.BlueToothLink;
 using SerialPortWrapper.Links.SerialPortLink;
+using UI.Core;
+using UI.Core.Config;
+using UI.Core.DynamicLibrary;
 
 namespace Example
 {
@@ -33,12 +36,18 @@ namespace Example
                     return GpsInfo(args[1]);
                 case "gps-upload" when args.Length > 2:
                     return GpsUpload(args[1], args[2]);
+                case "config" when args.Length > 2:
+                    return Config(new Version(args[1]), args.Skip(2).ToArray());
+                case "model" when args.Length > 2:
+                    return ModelLibrary(new Version(args[1]), args[2]);
                 default:
                     Console.WriteLine("usage: Example.exe store <file> <id>=<value>...");
                     Console.WriteLine("       Example.exe serial <port> <command>");
                     Console.WriteLine("       Example.exe bluetooth <device name> <command>");
                     Console.WriteLine("       Example.exe gps-info <port>");
                     Console.WriteLine("       Example.exe gps-upload <port> <file>");
+                    Console.WriteLine("       Example.exe config <configurator version> <file>...");
+                    Console.WriteLine("       Example.exe model <configurator version> <file>");
                     return 2;
             }
         }
@@ -104,6 +113,77 @@ namespace Example
                 ended.Wait();
                 return failed ? 1 : 0;
             }
+        }
+
+        /// <summary>Loads each file, printing each refusal, and selects the first one loaded by its title.</summary>
+        private static Result<Configuration> LoadAndSelect(Version configuratorVersion, string[] files)
+        {
+            Configuration first = null;
+            foreach (var file in files)
+            {
+                var added = ConfigurationProvider.Instance.AddConfiguration(file, configuratorVersion);
+                Console.WriteLine(added.IsSuccess ? $"loaded {file}: {added.Value}" : $"refused {file}: {added.Error}");
+                first = first ?? (added.IsSuccess ? added.Value : null);
+            }
+            if (first == null) return Result.Fail<Configuration>("No configuration loaded");
+            var selected = ConfigurationProvider.Instance.SetCurrentConfigurationByTitle(first.Title);
+            return selected.IsSuccess ? ConfigurationProvider.Instance.Provide() : Result.Fail<Configuration>(selected.Error);
+        }
+
+        private static int Config(Version configuratorVersion, string[] files)
+        {
+            var provider = ConfigurationProvider.Instance;
+            var selected = LoadAndSelect(configuratorVersion, files);
+            if (Print("select", selected) != 0) return 1;
+            var configuration = selected.Value;
+            Console.WriteLine($"selected: {configuration.Title} ({configuration})");
+            Console.WriteLine("dependency properties:");
+            foreach (var property in configuration.DependencyProperties)
+                Console.WriteLine($"  {property.DependencyPropertyName} {property.DependencyPropertyType}");
+            Console.WriteLine("property values:");
+            foreach (var value in provider.GetPropertiesValues())
+                Console.WriteLine($"  {value.Key} = {value.Value}");
+            foreach (var series in configuration.SeriesConfigurations)
+            {
+                var found = provider.GetSeries(series.Name);
+                Console.WriteLine(found.IsSuccess
+                    ? $"series {series.Name}: " + string.Join(", ", found.Value.SeriesControls.Select(c => $"{c.ParameterId} {c.ParameterType} [{c.GridRow},{c.GridColumn}]"))
+                    : $"series {series.Name}: {found.Error}");
+            }
+            foreach (var list in configuration.ListConfigurations)
+            {
+                var ids = provider.GetListProperties(list.Name);
+                Console.WriteLine(ids.IsSuccess ? $"list {list.Name}: {string.Join(", ", ids.Value)}" : $"list {list.Name}: {ids.Error}");
+            }
+            foreach (var collection in configuration.CollectionConfigurations)
+            {
+                var found = provider.GetCollection(collection.Name);
+                Console.WriteLine(found.IsSuccess
+                    ? $"collection {collection.Name}: " + string.Join(", ", found.Value.CollectionItems.Select(i => $"{i.Text}={i.Value}"))
+                    : $"collection {collection.Name}: {found.Error}");
+            }
+            return 0;
+        }
+
+        private static int ModelLibrary(Version configuratorVersion, string file)
+        {
+            var selected = LoadAndSelect(configuratorVersion, new[] { file });
+            if (Print("select", selected) != 0) return 1;
+            var factory = DynamicLibraryFactory.Instance;
+            if (Print("model library", factory.CreateAndLoadDynamicLibrary(selected.Value)) != 0) return 1;
+            var model = factory.GetModel(Vars.CommonModelName);
+            if (Print("CommonModel", model) != 0) return 1;
+            foreach (var view in selected.Value.ViewConfigurations)
+            {
+                var viewModel = factory.GetViewModel(view.ClassName, new object[] { model.Value });
+                Print(view.ClassName, viewModel);
+            }
+            model.Value.PropertyChanged += (sender, e) =>
+                Console.WriteLine($"PropertyChanged: {e.PropertyName} = {sender.GetType().GetProperty(e.PropertyName).GetValue(sender)}");
+            var first = selected.Value.DependencyProperties.First();
+            var property = model.Value.GetType().GetProperty(first.DependencyPropertyName);
+            property.SetValue(model.Value, property.PropertyType == typeof(string) ? (object) "changed" : Convert.ChangeType(1, property.PropertyType));
+            return 0;
         }
 
         private static int Store(string file, string[] pairs)

@@ -120,9 +120,20 @@ namespace UI.Core
 
 
 
+        /// <summary>
+        /// Adds a configuration already in memory after the same hardware version, duplicate and
+        /// collection checks as AddConfiguration.
+        /// </summary>
         public Result Receive(Configuration configuration)
         {
-            return Result.Fail("Not implemented");
+            return Result.Ok(configuration)
+                .Ensure(config => !string.IsNullOrEmpty(config.HwVersion), "Version not supported")
+                .Ensure(
+                    config => !_configurations.Any(existing =>
+                        existing.Version == config.Version && existing.HwVersion.ToUpper() == config.HwVersion.ToUpper()),
+                    "Duplicate")
+                .OnSuccess(config => AssignCollections(config))
+                .OnSuccess(config => { _configurations.Add(config); });
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
 using FunctionalExtensions;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 using UI.Core.Factory.GeneratedControls;
 
 namespace UI.Core.Config

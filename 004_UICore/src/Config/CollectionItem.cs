@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 
 namespace UI.Core.Config
 {

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 using UI.Core.MvvmBuilder;
 
 namespace UI.Core.Config

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 using UI.Core.MvvmBuilder;
 
 namespace UI.Core.Config

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 using UI.Core.Conventions;
 using UI.Core.MvvmBuilder;
 

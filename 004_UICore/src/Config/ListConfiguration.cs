@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Teltonika.WPF.Base;
+using Jalterex.WPF.Base;
 using UI.Core.MvvmBuilder;
 
 namespace UI.Core.Config

@@ -25,7 +25,7 @@ namespace UI.Core.Extentions
         /// falls back to a binding without one.
         /// </summary>
         public static void SetBinding(this FrameworkElementFactory frameworkElementFactory, DependencyProperty property, string bindingPropertyName, Type relativeSourceType,
-            IValueConverter converter, object converterParameter)
+            IValueConverter converter = null, object converterParameter = null)
         {
             frameworkElementFactory.SetBinding(property, BindingFactory.CreateBinding(bindingPropertyName,
                 BindingFactory.CreateRelativeSource(relativeSourceType), converter, converterParameter));
@@ -73,7 +73,7 @@ namespace UI.Core.Extentions
         }
 
         public static void SetVisibilityDependency(this FrameworkElementFactory frameworkElementFactory, string bindingPropertyName, Type relativeSourceType,
-            IValueConverter converter, object converterParameter)
+            IValueConverter converter = null, object converterParameter = null)
         {
             frameworkElementFactory.SetBinding(UIElement.VisibilityProperty, bindingPropertyName, relativeSourceType, converter, converterParameter);
         }

@@ -2,8 +2,6 @@ using System.Windows;
 using Xceed.Wpf.Toolkit;
 using UI.Core.Extentions;
 using UI.Core.Factory.Settings;
-using Xceed.Wpf.Toolkit.Primitives;
-using Xceed.Wpf.Toolkit.Core;
 using FunctionalExtensions;
 
 namespace UI.Core.Factory.GeneratedControls

@@ -1,5 +1,4 @@
 using System.Windows;
-using UI.Core.Factory.Base;
 using UI.Core.Factory.Settings;
 using Xceed.Wpf.Toolkit;
 using FunctionalExtensions;

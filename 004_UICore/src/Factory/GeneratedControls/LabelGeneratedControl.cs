@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using FunctionalExtensions;
-using UI.Core.Factory.Base;
 using UI.Core.Factory.Settings;
 
 namespace UI.Core.Factory.GeneratedControls

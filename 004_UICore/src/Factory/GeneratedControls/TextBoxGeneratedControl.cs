@@ -1,11 +1,8 @@
 using System.Windows;
 using Jalterex.WPF.Base.UserControls.TextBoxExtended;
-using UI.Core.Factory.Base;
 using UI.Core.Factory.Settings;
 using UI.Core.Extentions;
 using FunctionalExtensions;
-using UI.Core.Factory.Binding;
-using UI.Core.Utils;
 using System.Windows.Controls;
 
 namespace UI.Core.Factory.GeneratedControls

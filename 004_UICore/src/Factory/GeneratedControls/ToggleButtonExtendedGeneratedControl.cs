@@ -1,13 +1,8 @@
 using System.Windows;
 using Jalterex.WPF.Base.UserControls.ToggleButtonExtended;
 using UI.Core.Extentions;
-using UI.Core.ModelInterfaces;
-using UI.Core.Factory.Binding;
 using FunctionalExtensions;
-using UI.Core.Factory.Base;
 using UI.Core.Factory.Settings;
-using UI.Core.Utils;
-using UI.Core.MessageGeneretor;
 
 namespace UI.Core.Factory.GeneratedControls
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using Jalterex.WPF.Base.UserControls.ToggleButtonExtended;
 using FunctionalExtensions;
-using UI.Core.Factory.Base;
 using UI.Core.Factory.Settings;
 
 namespace UI.Core.Factory.GeneratedControls

@@ -2,7 +2,6 @@ using System.Windows;
 using Jalterex.WPF.Base.UserControls.UniformWrapPanel;
 using System.Windows.Controls;
 using FunctionalExtensions;
-using UI.Core.Factory.Base;
 
 namespace UI.Core.Factory.GeneratedControls
 {

@@ -1,7 +1,4 @@
 using System;
-using UI.Core.Definitions;
-using UI.Core.Interfaces;
-using UI.Core.Validation.Implementations;
 
 namespace UI.Core.Factory.Settings
 {
