@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -13,9 +14,7 @@ namespace Tests
 
         public DeviceStandIn(params string[] arguments)
         {
-            var folder = new DirectoryInfo(Directory.GetCurrentDirectory());
-            while (!Directory.Exists(Path.Combine(folder.FullName, "stubs", "devices"))) folder = folder.Parent;
-            var script = Path.Combine(folder.FullName, "stubs", "devices", "device.py");
+            var script = RepositoryPath("stubs", "devices", "device.py");
             _process = Process.Start(new ProcessStartInfo("python3", $"\"{script}\" {string.Join(" ", arguments)}")
             {
                 UseShellExecute = false,
@@ -26,6 +25,14 @@ namespace Tests
 
         /// <summary>The pseudo-terminal's path, or the listening address.</summary>
         public string FirstLine { get; }
+
+        /// <summary>A path below the project's root, found upwards from the test's folder.</summary>
+        public static string RepositoryPath(params string[] parts)
+        {
+            var folder = new DirectoryInfo(Directory.GetCurrentDirectory());
+            while (!File.Exists(Path.Combine(folder.FullName, "Solution.sln"))) folder = folder.Parent;
+            return Path.Combine(new[] { folder.FullName }.Concat(parts).ToArray());
+        }
 
         public static int FreePort()
         {
