@@ -1,7 +1,9 @@
 // Example host program: one command per job, calling the parts as a host would and printing what came back.
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Resources;
 using System.Threading;
 using FirmwareUpdated.Protocol;
 using FunctionalExtensions;
@@ -13,6 +15,10 @@ using SerialPortWrapper.Links.SerialPortLink;
 using UI.Core;
 using UI.Core.Config;
 using UI.Core.DynamicLibrary;
+using UI.Core.Factory.GeneratedControls;
+using UI.Core.Localization;
+
+[assembly: NeutralResourcesLanguage("en")]
 
 namespace Example
 {
@@ -40,6 +46,8 @@ namespace Example
                     return Config(new Version(args[1]), args.Skip(2).ToArray());
                 case "model" when args.Length > 2:
                     return ModelLibrary(new Version(args[1]), args[2]);
+                case "tooltip" when args.Length > 3:
+                    return Tooltip(new Version(args[1]), args[2], int.Parse(args[3]), args.ElementAtOrDefault(4));
                 default:
                     Console.WriteLine("usage: Example.exe store <file> <id>=<value>...");
                     Console.WriteLine("       Example.exe serial <port> <command>");
@@ -48,6 +56,7 @@ namespace Example
                     Console.WriteLine("       Example.exe gps-upload <port> <file>");
                     Console.WriteLine("       Example.exe config <configurator version> <file>...");
                     Console.WriteLine("       Example.exe model <configurator version> <file>");
+                    Console.WriteLine("       Example.exe tooltip <configurator version> <file> <parameter id> [<culture>]");
                     return 2;
             }
         }
@@ -183,6 +192,45 @@ namespace Example
             var first = selected.Value.DependencyProperties.First();
             var property = model.Value.GetType().GetProperty(first.DependencyPropertyName);
             property.SetValue(model.Value, property.PropertyType == typeof(string) ? (object) "changed" : Convert.ChangeType(1, property.PropertyType));
+            return 0;
+        }
+
+        private static int Tooltip(Version configuratorVersion, string file, int parameterId, string culture)
+        {
+            if (culture != null) CultureInfo.CurrentUICulture = new CultureInfo(culture);
+            Console.WriteLine("cultures: " + string.Join(", ", LocalizationProvider.Instance.GetCultures().Select(c => c.Name)));
+            var selected = LoadAndSelect(configuratorVersion, new[] { file });
+            if (Print("select", selected) != 0) return 1;
+            var control = selected.Value.ViewConfigurations.SelectMany(view => view.UiControlsWithNested)
+                .FirstOrDefault(c => c.ParameterId == parameterId);
+            if (control == null)
+            {
+                Console.WriteLine($"no control with id {parameterId}");
+                return 1;
+            }
+
+            Console.WriteLine("localized value: " + new ContentObject(parameterId, null, control.Label, control.Units).LocalizedValue);
+            var collection = ConfigurationProvider.Instance.GetCollection(control.Collection ?? string.Empty);
+            if (collection.IsSuccess)
+                InfoLocator.LocateCompositeInfo(parameterId, collection.Value.GetItemsList(parameterId).Value);
+            else
+                InfoLocator.LocateSimpleInfo(parameterId);
+
+            var locator = new InfoLocator();
+            locator.SetInfo.Execute(parameterId);
+            locator.ShowHelp.Execute(null);
+            var tooltip = locator.ToolTipObject;
+            Console.WriteLine($"tooltip: {tooltip.ToolTipHeader}: {tooltip.ToolTipBody} (available: {tooltip.InfoAvaliable})");
+            if (locator.HelpShown)
+            {
+                Console.WriteLine($"help: {locator.HelpObject.Title}: {locator.HelpObject.DescriptionBody}");
+                foreach (var satellite in locator.HelpObject.SatelliteHelpObjects)
+                    Console.WriteLine($"  {satellite.ToolTipHeader}: {satellite.ToolTipBody}");
+            }
+            else
+            {
+                Console.WriteLine("help: none");
+            }
             return 0;
         }
 
