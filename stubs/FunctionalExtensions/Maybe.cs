@@ -15,8 +15,6 @@ namespace FunctionalExtensions
         public T Value => HasValue ? _value : throw new System.InvalidOperationException("Maybe has no value");
 
         public static implicit operator Maybe<T>(T value) => new Maybe<T>(value);
-
-        public override string ToString() => HasValue ? _value.ToString() : "No value";
     }
 
     public abstract class ValueObject<T> where T : ValueObject<T>
