@@ -53,7 +53,7 @@ namespace Tests
                 Assert.True((await link.Connect(Token)).IsSuccess);
 
                 Assert.Equal("Serial port already opened", (await link.Connect(Token)).Error);
-                Assert.True((await link.ReadAsync(new CancellationToken(true))).HasNoValue);
+                Assert.False((await link.ReadAsync(new CancellationToken(true))).HasValue);
                 await link.Disconnect(Token);
             }
         }

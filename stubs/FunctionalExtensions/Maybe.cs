@@ -11,7 +11,6 @@ namespace FunctionalExtensions
         }
 
         public bool HasValue => _value != null;
-        public bool HasNoValue => !HasValue;
         public T Value => HasValue ? _value : throw new System.InvalidOperationException("Maybe has no value");
 
         public static implicit operator Maybe<T>(T value) => new Maybe<T>(value);

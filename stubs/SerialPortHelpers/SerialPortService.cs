@@ -15,14 +15,12 @@ namespace Teltonika.IO.SerialPort
 
     public class PortsChangedArgs : EventArgs
     {
-        public PortsChangedArgs(EventType eventType, string[] serialPorts)
+        public PortsChangedArgs(EventType eventType)
         {
             EventType = eventType;
-            SerialPorts = serialPorts;
         }
 
         public EventType EventType { get; }
-        public string[] SerialPorts { get; }
     }
 
     public class SerialPortService
@@ -65,8 +63,8 @@ namespace Teltonika.IO.SerialPort
                 _portNames = current;
                 handler = _portsChanged;
             }
-            if (previous.Except(current).Any()) handler?.Invoke(this, new PortsChangedArgs(EventType.Removal, current));
-            if (current.Except(previous).Any()) handler?.Invoke(this, new PortsChangedArgs(EventType.Insertion, current));
+            if (previous.Except(current).Any()) handler?.Invoke(this, new PortsChangedArgs(EventType.Removal));
+            if (current.Except(previous).Any()) handler?.Invoke(this, new PortsChangedArgs(EventType.Insertion));
         }
     }
 

@@ -147,6 +147,9 @@ namespace UI.Core.Config
             get
             {
                 UiControlSettingsBase settings;
+                var collection = ConfigurationProvider.Instance.GetCollection(Collection);
+                var items = collection.IsSuccess ? collection.Value.GetItemsList(ParameterId) : null;
+                var collectionItems = items.HasValue ? items.Value : new Dictionary<ContentObject, int>();
                 switch (DetectedControlType)
                 {
                     case ControlType.TextBox:
@@ -159,16 +162,15 @@ namespace UI.Core.Config
                         settings = NumberSettings(new DoubleUpDownSettings(ParameterId, Label, Units));
                         break;
                     case ControlType.ToggleButtonExtended:
-                        var collection = ConfigurationProvider.Instance.GetCollection(Collection);
                         settings = new ToggleButtonExtendedSettings(ParameterId, Label, Units)
                         {
-                            CollectionItems = CollectionItems(),
+                            CollectionItems = collectionItems,
                             ButtonsInRow = collection.IsSuccess ? collection.Value.ButtonsInRow : 0,
                             Mask = Mask
                         };
                         break;
                     case ControlType.DropDownList:
-                        settings = new DropDownListSettings(ParameterId, Label, Units) { CollectionItems = CollectionItems() };
+                        settings = new DropDownListSettings(ParameterId, Label, Units) { CollectionItems = collectionItems };
                         break;
                     case ControlType.GroupBox:
                         return new GroupBoxSettings(Label ?? string.Empty, UiControls.Select(control => control.Settings).ToList());
@@ -196,13 +198,6 @@ namespace UI.Core.Config
             settings.MinPropertyName = MinId != 0 ? PropertyPath(MinId) : null;
             settings.MaxPropertyName = MaxId != 0 ? PropertyPath(MaxId) : null;
             return settings;
-        }
-
-        private Dictionary<ContentObject, int> CollectionItems()
-        {
-            var collection = ConfigurationProvider.Instance.GetCollection(Collection);
-            var items = collection.IsSuccess ? collection.Value.GetItemsList(ParameterId) : null;
-            return items.HasValue ? items.Value : new Dictionary<ContentObject, int>();
         }
 
         /// <summary>
