@@ -66,7 +66,8 @@ namespace UI.Core.Factory {
         /// </summary>
         public Result<FrameworkElementFactory> GenerateVisualTree(Type type) {
             var uiControls = ConfigurationProvider.Instance.GetUiControls(type);
-            return uiControls.OnSuccess(GenerateVisualTree);
+            return uiControls.OnSuccess(GenerateVisualTree)
+                .OnSuccess(visualTree => { _visualTrees[type] = visualTree; });
         }
 
         /// <summary>
