@@ -99,7 +99,15 @@ namespace Example
                 string version = null, imei = null;
                 gps.CodeVersionReceived += (sender, e) => { version = e.CodeVersion; versionReceived.Set(); };
                 gps.ImeiReceived += (sender, e) => imei = e.Imei;
-                gps.GetPeriodicInfo();
+                try
+                {
+                    gps.GetPeriodicInfo();
+                }
+                catch (IOException e)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                    return 1;
+                }
                 versionReceived.Wait(TimeSpan.FromSeconds(1));
                 Console.WriteLine("code version: " + (version ?? "none"));
                 Console.WriteLine("IMEI: " + (imei ?? "none"));
