@@ -51,7 +51,7 @@ namespace Tests
             var data = Enumerable.Range(0, 700).Select(i => (byte) (i * 7)).ToArray();
             using (var device = new DeviceStandIn("gps", "03.25.14", "356307042441013", output))
             using (var gps = new GpsSerialPort { PortName = device.FirstLine })
-            using (var ended = new ManualResetEventSlim())
+            using (var ended = new AutoResetEvent(false))
             {
                 var events = new List<string>();
                 gps.FileTransmissionProgressChanged += (sender, e) =>
@@ -63,8 +63,18 @@ namespace Tests
 
                 gps.SendFile(data, "firmware.bin");
 
-                Assert.True(ended.Wait(TimeSpan.FromSeconds(60)));
+                Assert.True(ended.WaitOne(TimeSpan.FromSeconds(60)));
                 Assert.Equal(new[] { "UARTBootModeEntered", "TransmissionStarted", "16", "33", "50", "66", "83", "100", "TransmissionEnded", "FileTransmitted" }, events);
+                Assert.Equal(data, File.ReadAllBytes(output));
+
+                // The device reports type 1 (fm_device_inf), whose data blocks are 1024 bytes.
+                events.Clear();
+                File.Delete(output);
+                gps.GetPeriodicInfo();
+                gps.SendFile(data, "firmware.bin");
+
+                Assert.True(ended.WaitOne(TimeSpan.FromSeconds(60)));
+                Assert.Equal(new[] { "UARTBootModeEntered", "TransmissionStarted", "100", "TransmissionEnded", "FileTransmitted" }, events);
                 Assert.Equal(data, File.ReadAllBytes(output));
             }
         }

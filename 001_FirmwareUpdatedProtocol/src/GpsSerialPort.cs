@@ -426,9 +426,10 @@ namespace FirmwareUpdated.Protocol
             {
                 info.AddRange(infoSplitted);
             }
-            // Assigned on every call that reaches here, so calls with lookForTst false store 0.
+            // Only a tst reply sets the device type, so the IMEI phase keeps the detected one.
             // PacketBuilder and SendFileInternal read this value.
-            _deviceType = deviceType;
+            if (lookForTst)
+                _deviceType = deviceType;
             return info.ToArray();
         }
 
@@ -465,7 +466,9 @@ namespace FirmwareUpdated.Protocol
                 // logs and returns false, and the IsOpen check below decides.
                 _isBusy = true;
                 OnChangedBusy();
-                Thread.CurrentThread.Name = "SendFile thread";
+                // A pool thread keeps the name from an earlier upload, and a name is set only once.
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "SendFile thread";
                 try
                 {
                     if (_port.IsOpen)
@@ -485,11 +488,12 @@ namespace FirmwareUpdated.Protocol
                 }
                 finally
                 {
-                    Monitor.Exit(_port);
                     // _isBusy must be false before OnChangedBusy, because Close refuses to run
-                    // while busy.
+                    // while busy. The port is closed before the lock is released, so a next
+                    // upload cannot have it closed under it.
                     _isBusy = false;
                     OnChangedBusy();
+                    Monitor.Exit(_port);
                 }
             });
         }
@@ -672,11 +676,11 @@ namespace FirmwareUpdated.Protocol
         }
 
         /// <summary>
-        /// Removal of any port triggers the check, not only this one.
+        /// Only a removal after which this port's name is no longer listed triggers the check.
         /// </summary>
         private void OnSerialPortService_PortsChanged(object sender, PortsChangedArgs e)
         {
-            if (e.EventType != EventType.Removal)
+            if (e.EventType != EventType.Removal || SerialPort.GetPortNames().Contains(_port.PortName))
                 return;
             if (CheckPortClosed())
             {
@@ -793,6 +797,8 @@ namespace FirmwareUpdated.Protocol
                 {
                     _port.Dispose();
                 }
+                _serialPortServiceTimer.Dispose();
+                _serialPortService.PortsChanged -= OnSerialPortService_PortsChanged;
             }
         }
 
