@@ -22,6 +22,8 @@ namespace Tests
         public void SetInfoWithAnUnknownKeyLeavesAnEmptyTooltip()
         {
             var locator = new InfoLocator();
+            locator.ShowHelp.Execute(null);
+            Assert.False(locator.HelpShown);
             locator.SetInfo.Execute(null);
             Assert.Null(locator.ToolTipObject);
 

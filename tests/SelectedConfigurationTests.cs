@@ -22,6 +22,7 @@ namespace Tests
         public void QueriesFindTheSeriesListsAndCollectionsByName()
         {
             Assert.Equal(new[] { 1000, 1001, 1010, 1011 }, Provider.GetSeries("Geofences").Value.SeriesControls.Select(c => c.ParameterId));
+            Assert.Equal(new[] { 1000, 1001, 1010, 1011 }, Provider.GetSeries("Geofences").Value.SeriesProperties);
             Assert.Equal(3, Provider.GetList("Phones").Value.ItemsInColumn);
             Assert.Equal(new[] { 200, 201, 202 }, Provider.GetListProperties("Phones").Value);
             Assert.Equal(new[] { "None", "Low", "High" }, Provider.GetCollection("Priority").Value.CollectionItems.Select(i => i.Text));
@@ -67,6 +68,12 @@ namespace Tests
 
             Assert.True(factory.CreateAndLoadDynamicLibrary(configuration).IsSuccess);
             Assert.Same(model.GetType().Assembly, factory.GetModel("CommonModel").Value.GetType().Assembly);
+
+            // "2.0.SAMPLE100" is a part of the cached "1.2.0.SAMPLE100", but another version.
+            var other = NORBETRA.Portation.FileStore.Instance.XmlDeserialize<UI.Core.Config.Configuration>(ConfigurationTests.Sample("<Version>1.2.0", "<Version>2.0")).Value;
+            Assert.True(factory.CreateAndLoadDynamicLibrary(other).IsSuccess);
+            Assert.NotSame(model.GetType().Assembly, factory.GetModel("CommonModel").Value.GetType().Assembly);
+            Assert.True(factory.CreateAndLoadDynamicLibrary(configuration).IsSuccess);
         }
     }
 }

@@ -186,9 +186,8 @@ namespace UI.Core
         }
 
         /// <summary>
-        /// Returns the highest configuration version for the hardware whose major and minor are
-        /// each at least the given minimum. Each part is compared separately, so with minimum 2.5,
-        /// version 3.1 is rejected because 1 &lt; 5.
+        /// Returns the highest configuration version for the hardware whose major and minor are at
+        /// least the given minimum, so with minimum 2.5, version 3.1 is accepted and 2.4 is not.
         /// </summary>
         public Result<string> GetSupportedConfigurationVersion(string lowestConfigurationVersion, string hwVersion)
         {
@@ -209,7 +208,7 @@ namespace UI.Core
 
                 var version = new Version(config.Version);
 
-                if (version.Major >= minVersion.Major && version.Minor >= minVersion.Minor)
+                if (version.Major > minVersion.Major || version.Major == minVersion.Major && version.Minor >= minVersion.Minor)
                 {
                     if (matchingVersion == null)
                     {

@@ -75,8 +75,8 @@ namespace UI.Core
 
 		private void OnShowHelp()
 		{
-			// Throws when no info has been set yet, since ToolTipObject starts null.
-			if (!ToolTipObject.HaveDescription)
+			// Nothing to show before any info has been set, since ToolTipObject starts null.
+			if (ToolTipObject == null || !ToolTipObject.HaveDescription)
 			{
 				return;
 			}

@@ -47,12 +47,13 @@ namespace UI.Core.Config
                 var properties = new ObservableCollection<int>();
                 for (int repeatIndex = 0; repeatIndex < Repeat; repeatIndex++)
                 {
+                    // The calculator gets the position within SeriesValues with the repetition
+                    // index, so the values within one repetition take consecutive ids, as in
+                    // SeriesControls.
+                    int orderId = 0;
                     foreach (var item in SeriesValues)
                     {
-                        // The calculator gets the repetition index with StartId and Offset, not
-                        // the position within SeriesValues. That gives the same id for every value
-                        // within one repetition.
-                        properties.Add(PropertyIdCalulator.CalculatePropertyId(0, repeatIndex, StartId, Offset));
+                        properties.Add(PropertyIdCalulator.CalculatePropertyId(orderId++, repeatIndex, StartId, Offset));
                     }
                 }
                 return properties;

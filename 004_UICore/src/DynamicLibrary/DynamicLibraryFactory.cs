@@ -45,11 +45,11 @@ namespace UI.Core.DynamicLibrary
         {
             string dynamicLybraryPath = GetAssemblyPath(configuration.Version, configuration.HwVersion);
 
-            // Cache lookup is a substring match on "Version.HwVersion" inside the stored path,
-            // with ':' replaced the same way as in the file name, so the Guid part is ignored.
-            // Because it is Contains, a key such as "1.2" also matches a path holding "11.2".
+            // Cache lookup matches "Jalterex.Dynamic.Version.HwVersion." inside the stored path,
+            // with ':' replaced the same way as in the file name, so the Guid part is ignored and
+            // a key such as "1.2" does not match a path holding "11.2".
             var existingAssembly =
-            _assemblies.FirstOrDefault(a => a.Key.Contains(string.Format("{0}.{1}", configuration.Version, configuration.HwVersion).Replace(":", "_"))).Value;
+            _assemblies.FirstOrDefault(a => a.Key.Contains(string.Format("Jalterex.Dynamic.{0}.{1}.", configuration.Version, configuration.HwVersion).Replace(":", "_"))).Value;
             if (existingAssembly != default(Assembly))
             {
                 // A cache hit only switches the current assembly; nothing is regenerated.

@@ -73,9 +73,8 @@ namespace UI.Core.Localization
 
 		public Result<List<CultureInfo>> GetSatteliteCultureInfos(Assembly assembly)
 		{
-			// Searches every folder below the parent of the assembly's folder, not only the
-			// assembly's own folder.
-			var currentLocationInfo = Directory.GetParent(Path.GetDirectoryName(assembly.Location));
+			// Searches every folder below the assembly's own folder.
+			var currentLocationInfo = Directory.GetParent(assembly.Location);
 			var foldersInsideLocation = currentLocationInfo.GetDirectories("*", SearchOption.AllDirectories);
 			var stringCollection = new StringCollection();
 			foreach (var item in foldersInsideLocation)

@@ -17,10 +17,10 @@ namespace UI.Core.Factory.GeneratedControls
         public static Result<FrameworkElementFactory> Default(DropDownListSettings settings)
         {
             // Order matters: the empty item is appended before the property-bound items, so it
-            // stays at index zero.
+            // stays at index zero. With an items source no child item may be added.
             return new DropDownListGeneratedControl()
                 .GenerateControl<ComboBox>()
-                   .Conditional(ddl => settings.ZeroIndexEmptyValue,
+                   .Conditional(ddl => settings.ZeroIndexEmptyValue && settings.SourceAsProperties,
                                     ddl => GetFrameworkElementFactory<ComboBoxItem>().OnSuccess(item => item.SetValue(ContentControl.ContentProperty, ""))
                                                                                        .OnSuccess(item => ddl.AppendChild(item)))
                    .Conditional(ddl => settings.SourceAsProperties,

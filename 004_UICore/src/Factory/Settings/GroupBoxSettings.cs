@@ -17,11 +17,12 @@ namespace UI.Core.Factory.Settings
 		}
 
 		/// <summary>
-		/// InnerControlsSettings is left null by this constructor.
+		/// InnerControlsSettings starts as an empty list.
 		/// </summary>
 		public GroupBoxSettings(string groupName)
 		{
 			GroupBoxTitle = new ContentObject("group", groupName.Replace(" ", "_").ToLower(), groupName, null);
+			InnerControlsSettings = new List<UiControlSettingsBase>();
 		}
 
 		public ContentObject GroupBoxTitle { get; private set; }
