@@ -50,9 +50,9 @@ namespace Tests
         }
 
         [Fact]
-        public void SemiColonSeparatedWithNoItemsFails()
+        public void SemiColonSeparatedWithNoItemsSucceeds()
         {
-            Assert.True(FileStore.Instance.SemiColonSeparated(Portation(), Path.GetTempFileName()).IsFailure);
+            Assert.True(FileStore.Instance.SemiColonSeparated(Portation(), Path.GetTempFileName()).IsSuccess);
         }
     }
 }

@@ -154,10 +154,9 @@ namespace NORBETRA.Portation
             {
                 using (var sw = File.CreateText(fileName))
                 {
-                    // Substring(1) drops the leading separator, so "1:a;2:b" is written rather
-                    // than ";1:a;2:b". With no items the string is empty and Substring(1) throws,
-                    // which the catch turns into a failed result.
-                    sw.Write(sb.ToString().Substring(1));
+                    // Substring drops the leading separator, so "1:a;2:b" is written rather than
+                    // ";1:a;2:b". With no items the string is empty and an empty file is written.
+                    sw.Write(sb.ToString().Substring(Math.Min(1, sb.Length)));
                 }
             }
             catch (Exception ex)
