@@ -40,9 +40,15 @@ namespace SerialPortWrapper.Links.BlueToothLink
                 // taken as complete.
                 while (bluetoothClient.Available == 0)
                 {
-                    // This delay throws if the token is cancelled while waiting, instead of
-                    // falling through to the timeout branch below.
-                    await Task.Delay(1000, cancellationToken);
+                    // A cancelled wait gives no reply, as the timeout branch below does.
+                    try
+                    {
+                        await Task.Delay(1000, cancellationToken);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        return null;
+                    }
                     count++;
                     if (count > 3)
                     {
@@ -58,8 +64,8 @@ namespace SerialPortWrapper.Links.BlueToothLink
                 // Restart the silence window, so the 4 s are counted from the last data received.
                 count = 0;
                 Result<int> result = await SerialPortReadToBufferAsync(stream, bytes, cancellationToken);
-                // A failed read retries at the same offset, so no bytes are counted from it.
-                if (result.IsFailure) continue;
+                // A failed read ends the reply, so no partial reply is returned.
+                if (result.IsFailure) return null;
                 bytes += result.Value;
                 // The buffer is full and the device is still sending, so the reply does not fit
                 // and nothing is returned.

@@ -83,7 +83,8 @@ namespace SerialPortWrapper.Links.BlueToothLink
                     : Result.Fail("failed to connect");
 
             } catch (Exception exception) {
-                // Drops the client after a failed connect, so the next attempt creates a new one.
+                // Releases the client after a failed connect, so the next attempt creates a new one.
+                _blueToothClient?.Dispose();
                 _blueToothClient = null;
                 return Result.Fail(exception.Message, Log);
             }

@@ -43,7 +43,14 @@ namespace SerialPortWrapper.Links.SerialPortLink
                 bytesRead += readResult.Value;
 
                 //NB: Delay is intended to give the serial port some time to process incoming bytes
-                await Task.Delay(100, cancellationToken);
+                try
+                {
+                    await Task.Delay(100, cancellationToken);
+                }
+                catch (OperationCanceledException)
+                {
+                    break;
+                }
 
                 // A line still quiet after the 100 ms pause is taken as the end of the reply.
                 if (serialPort.BytesToRead == 0)
