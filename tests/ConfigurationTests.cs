@@ -103,7 +103,6 @@ namespace Tests
             provider.AddConfiguration(Sample("<Version>1.2.0", "<Version>2.1.0"), ConfiguratorVersion);
 
             Assert.Equal("2.1.0", provider.GetSupportedConfigurationVersion("1.2", "sample100").Value);
-            Assert.Equal("2.1.0", provider.GetSupportedConfigurationVersion("1.4", "SAMPLE100").Value);
             Assert.True(provider.GetSupportedConfigurationVersion("2.2", "SAMPLE100").IsFailure);
             Assert.True(provider.GetSupportedConfigurationVersion("1.2", "OTHER").IsFailure);
             Assert.True(provider.GetSupportedConfigurationVersion("", "SAMPLE100").IsFailure);

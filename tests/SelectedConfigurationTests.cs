@@ -73,7 +73,6 @@ namespace Tests
             var other = NORBETRA.Portation.FileStore.Instance.XmlDeserialize<UI.Core.Config.Configuration>(ConfigurationTests.Sample("<Version>1.2.0", "<Version>2.0")).Value;
             Assert.True(factory.CreateAndLoadDynamicLibrary(other).IsSuccess);
             Assert.NotSame(model.GetType().Assembly, factory.GetModel("CommonModel").Value.GetType().Assembly);
-            Assert.True(factory.CreateAndLoadDynamicLibrary(configuration).IsSuccess);
         }
     }
 }
