@@ -15,7 +15,7 @@ namespace Tests
         /// <summary>The sample configuration, written anew with each (old, new) text replaced.</summary>
         internal static string Sample(params string[] replacements)
         {
-            var text = File.ReadAllText(DeviceStandIn.RepositoryPath("004_UICore", "sample", "Configuration.xml"));
+            var text = File.ReadAllText(DeviceStandIn.RepositoryPath("UI.Core", "sample", "Configuration.xml"));
             for (var i = 0; i < replacements.Length; i += 2)
                 text = text.Replace(replacements[i], replacements[i + 1]);
             var path = Path.GetTempFileName();

@@ -40,7 +40,7 @@ namespace Tests
             // example host program runs them from its output folder, as the README does.
             var folder = Directory.GetCurrentDirectory()
                 .Replace(DeviceStandIn.RepositoryPath("tests"), DeviceStandIn.RepositoryPath("example"));
-            var sample = DeviceStandIn.RepositoryPath("004_UICore", "sample", "Configuration.xml");
+            var sample = DeviceStandIn.RepositoryPath("UI.Core", "sample", "Configuration.xml");
             var process = Process.Start(new ProcessStartInfo("mono", $"Example.exe tooltip 1.4.2 \"{sample}\" 104 de")
             {
                 WorkingDirectory = folder,
