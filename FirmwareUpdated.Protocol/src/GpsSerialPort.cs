@@ -51,10 +51,10 @@ namespace FirmwareUpdated.Protocol
             _port = new SerialPort();
             // The first port in numeric order is the default. With no ports the SerialPort default
             // name is kept.
-            string[] item = Utilities.GetPortNamesSortedByNumber();
-            if (item.Length > 0)
+            string[] portNames = Utilities.GetPortNamesSortedByNumber();
+            if (portNames.Length > 0)
             {
-                _port.PortName = item[0];
+                _port.PortName = portNames[0];
             }
             _port.DataBits = GpsSerialPortConstants.DataBits;
             _port.BaudRate = GpsSerialPortConstants.BaudRate;
@@ -303,8 +303,7 @@ namespace FirmwareUpdated.Protocol
                     {
                         try
                         {
-                            String codeVersion = infoSplitted[0];
-                            OnCodeVersionReceived(codeVersion);
+                            OnCodeVersionReceived(infoSplitted[0]);
                             break;
                         }
                         catch
@@ -334,8 +333,7 @@ namespace FirmwareUpdated.Protocol
                     {
                         try
                         {
-                            String imei = imeiResponse.Response;
-                            OnImei(imei);
+                            OnImei(imeiResponse.Response);
                             break;
                         }
                         catch
@@ -361,12 +359,8 @@ namespace FirmwareUpdated.Protocol
         /// </summary>
         private String[] ReadInfo(Boolean lookForTst)
         {
-            StringBuilder sb = new StringBuilder();
             Thread.Sleep(100);
-            sb.Append(Input);
-
-            string str = sb.ToString();
-            string[] infoSplitted = str.Split('\n');
+            string[] infoSplitted = Input.Split('\n');
 
             string strToUse = "";
             List<String> info = new List<String>();
@@ -444,12 +438,11 @@ namespace FirmwareUpdated.Protocol
                 int bytesCount = _port.BytesToRead;
                 char[] buffer = new char[bytesCount];
                 _port.Read(buffer, 0, bytesCount);
-                string result = new String(buffer);
-                return result;
+                return new String(buffer);
             }
         }
 
-        public void SendFile(byte[] fileD, string filename)
+        public void SendFile(byte[] fileData, string filename)
         {
             ThreadPool.QueueUserWorkItem(param =>
             {
@@ -473,7 +466,7 @@ namespace FirmwareUpdated.Protocol
                 {
                     if (_port.IsOpen)
                     {
-                        SendFileInternal(fileD, filename);    
+                        SendFileInternal(fileData, filename);    
                     }
                     else
                     {
@@ -498,26 +491,26 @@ namespace FirmwareUpdated.Protocol
             });
         }
 
-        private void SendFileInternal(byte[] fileD, string filename)
+        private void SendFileInternal(byte[] fileData, string filename)
         {
             // Both strings hold raw control bytes: 0x06 alone is the reply expected after each
             // data packet and after the last packet, and 0x06 followed by 'C' is expected after
             // the header packet and after the end byte. Matching is by Contains on the whole
             // buffer, so stray bytes before or after the reply do no harm.
-            string enqAscii = Encoding.ASCII.GetString(new byte[] { 0x06 });
-            string enqCAscii = Encoding.ASCII.GetString(new byte[] { 0x06, 0x43 });
+            string ackAscii = Encoding.ASCII.GetString(new byte[] { 0x06 });
+            string ackCAscii = Encoding.ASCII.GetString(new byte[] { 0x06, 0x43 });
             // Four consecutive 'C' characters are taken as proof that boot mode was entered; fewer
             // keep the wait going until WaitUARTBootModeTimeout.
             string responseAscii = new String('C', 4);
             // Layout relied on below: index 0 is the header, 1 to Count-2 are data packets, and
             // Count-1 is sent after the end byte. An empty list throws at packets[0]; with exactly
             // two packets no data packet is sent and no percentage is reported.
-            IList<Packet> packets = PacketBuilder.BuildFromFile(fileD, filename, _deviceType);
+            IList<Packet> packets = PacketBuilder.BuildFromFile(fileData, filename, _deviceType);
             int packetCount = packets.Count;
             Thread.Sleep(1000);
             // Up to four boot-mode attempts, each costing about 10.4 s of sleeps plus up to
             // WaitUARTBootModeTimeout of polling.
-            int timout = 4;
+            int attemptsLeft = 4;
             bool isResponseOK = false;
             // The buffer is cleared only here, so 'C' characters from an earlier attempt still
             // count toward the four.
@@ -560,8 +553,8 @@ namespace FirmwareUpdated.Protocol
                     TimeSpan ts = DateTime.Now.Subtract(dt);
                     if (isResponseOK || ts.TotalMilliseconds >= GpsSerialPortConstants.WaitUARTBootModeTimeout) break;
                 } while (true);
-                timout--;
-            } while (!isResponseOK && timout > 0);
+                attemptsLeft--;
+            } while (!isResponseOK && attemptsLeft > 0);
 
             if (isResponseOK)
             {
@@ -581,7 +574,7 @@ namespace FirmwareUpdated.Protocol
             do
             {
                 FillBuffer();
-                isResponseOK = (_buffer.ToString().Contains(enqCAscii));
+                isResponseOK = (_buffer.ToString().Contains(ackCAscii));
                 TimeSpan ts = DateTime.Now.Subtract(dtTimeout);
                 if (isResponseOK || ts.TotalMilliseconds >= GpsSerialPortConstants.WaitYModemPacketTimeout) break;
             } while (true);
@@ -607,7 +600,7 @@ namespace FirmwareUpdated.Protocol
                 do
                 {
                     FillBuffer();
-                    isResponseOK = (_buffer.ToString().Contains(enqAscii));
+                    isResponseOK = (_buffer.ToString().Contains(ackAscii));
                     TimeSpan ts = DateTime.Now.Subtract(dtTimeout);
                     if (isResponseOK || ts.TotalMilliseconds >= GpsSerialPortConstants.WaitYModemPacketTimeout) break;
                 } while (true);
@@ -632,7 +625,7 @@ namespace FirmwareUpdated.Protocol
             do
             {
                 FillBuffer();
-                isResponseOK = (_buffer.ToString().Contains(enqCAscii));
+                isResponseOK = (_buffer.ToString().Contains(ackCAscii));
                 TimeSpan ts = DateTime.Now.Subtract(dtTimeout);
                 if (isResponseOK || ts.TotalMilliseconds >= GpsSerialPortConstants.WaitYModemPacketTimeout) break;
             } while (true);
@@ -652,7 +645,7 @@ namespace FirmwareUpdated.Protocol
             do
             {
                 FillBuffer();
-                isResponseOK = _buffer.ToString().Contains(enqAscii);
+                isResponseOK = _buffer.ToString().Contains(ackAscii);
                 TimeSpan ts = DateTime.Now.Subtract(dtTimeout);
                 if (isResponseOK || ts.TotalMilliseconds >= GpsSerialPortConstants.WaitYModemPacketTimeout) break;
             } while (true);
