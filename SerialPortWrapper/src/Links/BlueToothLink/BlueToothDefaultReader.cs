@@ -24,7 +24,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
     internal class BlueToothDefaultReader : IReader<BluetoothClient>
     {
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-        private readonly byte[] _readBuffer = new byte[8192];
+        private readonly byte[] _readBuffer = new byte[Constants.ReadBufferSize];
 
         public async Task<Maybe<ResponseBase>> ReadAsync(BluetoothClient bluetoothClient, CancellationToken cancellationToken)
         {
@@ -63,7 +63,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
                 
                 // Restart the silence window, so the 4 s are counted from the last data received.
                 count = 0;
-                Result<int> result = await SerialPortReadToBufferAsync(stream, bytes, cancellationToken);
+                Result<int> result = await ReadToBufferAsync(stream, bytes, cancellationToken);
                 // A failed read ends the reply, so no partial reply is returned.
                 if (result.IsFailure) return null;
                 bytes += result.Value;
@@ -95,7 +95,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
             return new ResponseDefault(readBytes);
         }
 
-        private async Task<Result<int>> SerialPortReadToBufferAsync(NetworkStream stream, int offset, CancellationToken cancellationToken)
+        private async Task<Result<int>> ReadToBufferAsync(NetworkStream stream, int offset, CancellationToken cancellationToken)
         {
             try
             {

@@ -53,7 +53,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
                     // Found devices are kept so that Open can look one up by name.
                     _bluetoothDeviceInfos.AddRange(discoveredDevices);
                     return discoveredDevices
-                        .Select(bluetoothDeviceInfo => bluetoothDeviceInfo.DeviceName.ToString())
+                        .Select(bluetoothDeviceInfo => bluetoothDeviceInfo.DeviceName)
                         .ToList();
                 })
                 .OnFailure(() => null);
@@ -66,7 +66,7 @@ namespace SerialPortWrapper.Links.BlueToothLink
 
                 // The name match is exact and case-sensitive, and with duplicate names the first
                 // discovered device wins.
-                var device = _bluetoothDeviceInfos.FirstOrDefault(x => x.DeviceName.ToString() == _configuration.DeviceName);
+                var device = _bluetoothDeviceInfos.FirstOrDefault(x => x.DeviceName == _configuration.DeviceName);
                 if (device == null) {
                     return Result.Fail("device not found");
                 }
@@ -156,12 +156,12 @@ namespace SerialPortWrapper.Links.BlueToothLink
 
        
         public async Task<Maybe<ResponseBase>> ReadAsync(CancellationToken cancellationToken) {
-            return await _blueToothClient.ToResult().OnSuccess((port) => Reader.ReadAsync(port, cancellationToken));
+            return await _blueToothClient.ToResult().OnSuccess((client) => Reader.ReadAsync(client, cancellationToken));
         }
 
        
         public async Task<Result> WriteAsync(ICommand command, CancellationToken cancellationToken) {
-            return await _blueToothClient.ToResult().OnSuccess((port) => Writer.WriteAsync(port, command, cancellationToken));
+            return await _blueToothClient.ToResult().OnSuccess((client) => Writer.WriteAsync(client, command, cancellationToken));
         }
 
         #endregion

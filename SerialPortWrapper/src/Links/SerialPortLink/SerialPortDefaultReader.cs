@@ -19,7 +19,7 @@ namespace SerialPortWrapper.Links.SerialPortLink
         /// <summary>
         /// Shared by every call, so one instance must not serve overlapping reads.
         /// </summary>
-        private readonly byte[] _readBuffer = new byte[8192];
+        private readonly byte[] _readBuffer = new byte[Constants.ReadBufferSize];
 
         #endregion
 
@@ -74,12 +74,11 @@ namespace SerialPortWrapper.Links.SerialPortLink
                 return null;
             }
 
-            var systemInfoResponseArr = new byte[bytesRead];
-            Buffer.BlockCopy(_readBuffer, 0, systemInfoResponseArr, 0, bytesRead);
+            var readBytes = new byte[bytesRead];
+            Buffer.BlockCopy(_readBuffer, 0, readBytes, 0, bytesRead);
             log.DebugFormat("Received {0} bytes", bytesRead);
-            var s = System.Text.Encoding.ASCII.GetString(systemInfoResponseArr);
-            log.Debug(s);
-            return new ResponseDefault(systemInfoResponseArr);
+            log.Debug(System.Text.Encoding.ASCII.GetString(readBytes));
+            return new ResponseDefault(readBytes);
         }
 
        
