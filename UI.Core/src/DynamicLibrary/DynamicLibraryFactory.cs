@@ -34,16 +34,14 @@ namespace UI.Core.DynamicLibrary
             // A fresh Guid makes every generated file name unique, so a rebuild never collides
             // with a file still locked by an assembly already loaded in the process; ':' is
             // replaced because it is not allowed in a Windows file name.
-            string dynamicLibAssemblyName = string.Format("Jalterex.Dynamic.{0}.{1}.{2}.dll", assemblyVersion, hwversion, Guid.NewGuid()).Replace(":","_");
-            string dynamicLybraryPath = System.IO.Path.Combine(Path.GetTempPath(), dynamicLibAssemblyName);
-
-            return dynamicLybraryPath;
+            string dynamicLibAssemblyName = string.Format(Vars.DynamicLibraryOutputFormat, assemblyVersion, hwversion, Guid.NewGuid()).Replace(":","_");
+            return Path.Combine(Path.GetTempPath(), dynamicLibAssemblyName);
         }
 
         #region public methods
         public Result CreateAndLoadDynamicLibrary(Config.Configuration configuration)
         {
-            string dynamicLybraryPath = GetAssemblyPath(configuration.Version, configuration.HwVersion);
+            string dynamicLibraryPath = GetAssemblyPath(configuration.Version, configuration.HwVersion);
 
             // Cache lookup matches "Jalterex.Dynamic.Version.HwVersion." inside the stored path,
             // with ':' replaced the same way as in the file name, so the Guid part is ignored and
@@ -61,8 +59,8 @@ namespace UI.Core.DynamicLibrary
             // leaves the current assembly unchanged.
             return MvvmBuilder
                        .MvvmBuilderCore
-                       .CreateBindableBaseLibrary(configuration, dynamicLybraryPath)
-                       .OnSuccess(() => Load(dynamicLybraryPath));
+                       .CreateBindableBaseLibrary(configuration, dynamicLibraryPath)
+                       .OnSuccess(() => Load(dynamicLibraryPath));
         }
 
         /// <summary>

@@ -12,8 +12,8 @@ namespace UI.Core.MvvmBuilder
 		{
 			DependencyPropertyId = propertyId;
 			// For id 7 this gives name "Property_7" and field "_property_7".
-			DependencyPropertyName = string.Format("{0}_{1}", "Property", propertyId);
-			DependencyPropertyFieldName = string.Format("_{0}_{1}", "property", propertyId);
+			DependencyPropertyName = string.Format(Vars.PropertyFormat, Vars.PropertyName, propertyId);
+			DependencyPropertyFieldName = string.Format(Vars.FieldFormat, Vars.FieldName, propertyId);
 			DependencyPropertyType = propertyType;
 			// Valid only for a positive id and a non-empty type name; zero or negative ids are
 			// kept but marked invalid.

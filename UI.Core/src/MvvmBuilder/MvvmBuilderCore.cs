@@ -39,7 +39,7 @@ namespace UI.Core.MvvmBuilder
 			parameters.GenerateExecutable = false;
 
 			var unit = new CodeCompileUnit();
-			var dynamicNamespace = new CodeNamespace("Jalterex.Dynamic");
+			var dynamicNamespace = new CodeNamespace(Vars.DynamicLibraryName);
 			unit.Namespaces.Add(dynamicNamespace);
 			dynamicNamespace.Imports.Add(new CodeNamespaceImport("System"));
 			// CreateClass emits base types by short name only, so this import is what lets Model
@@ -68,17 +68,16 @@ namespace UI.Core.MvvmBuilder
 		{
 			// The model's properties carry [Parameter], so this attribute type has to be compiled
 			// in the same unit.
-			var parameterAttribute = CreateParameterAttribute();
-			yield return parameterAttribute;
+			yield return CreateParameterAttribute();
 			
-			var model = CreateBindableBaseModel("CommonModel", dependencyProperties);
+			var model = CreateBindableBaseModel(Vars.CommonModelName, dependencyProperties);
 			yield return model;
 
 			// Each view model holds the shared model through a property named after the model
 			// type, and that property is set by a one-argument constructor.
-			foreach (var v in viewModels)
+			foreach (var viewConfiguration in viewModels)
 			{
-				var viewModel = CreateBindableBaseViewModel(v.ClassName, model.Name);
+				var viewModel = CreateBindableBaseViewModel(viewConfiguration.ClassName, model.Name);
                 // The constructor parameter is the lower-cased model name, so CommonModel gives
                 // commonmodel. It is assigned through the property, so the setter's SetProperty
                 // call runs.
@@ -90,7 +89,7 @@ namespace UI.Core.MvvmBuilder
 
 		private static CodeTypeDeclaration CreateParameterAttribute()
 		{
-			var paremeterAttribute = CreateClass("ParameterAttribute", typeof(Attribute));
+			var parameterAttribute = CreateClass("ParameterAttribute", typeof(Attribute));
 			
 			// The target is emitted as literal text, so it must be a valid expression in the
 			// generated namespace, which imports System.
@@ -101,12 +100,12 @@ namespace UI.Core.MvvmBuilder
 				new CodeAttributeArgument("AllowMultiple", new CodePrimitiveExpression(false))
 				);
 			
-			paremeterAttribute.CustomAttributes.Add(usage);
+			parameterAttribute.CustomAttributes.Add(usage);
 			
 			// CreateField adds an underscore, giving _id. The getter and the constructor below
 			// refer to that exact name.
 			var idField = CreateField("id", typeof(int).Name);
-			paremeterAttribute.Members.Add(idField);
+			parameterAttribute.Members.Add(idField);
 			
 			var idProperty = new CodeMemberProperty
 			{
@@ -115,15 +114,15 @@ namespace UI.Core.MvvmBuilder
 				Name = "Id"
 			};
 			idProperty.GetStatements.Add(new CodeMethodReturnStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), "_id")));
-			paremeterAttribute.Members.Add(idProperty);
+			parameterAttribute.Members.Add(idProperty);
 
 			var propertyName = new[] { "_id" };
 			var propertyType = new[] { typeof(int).Name };
 				
 			var constructor = CreateConstructor(propertyName, propertyType, new [] { "id" });
-			paremeterAttribute.Members.Add(constructor);
+			parameterAttribute.Members.Add(constructor);
 
-			return paremeterAttribute;
+			return parameterAttribute;
 		}
 		
 		/// <summary>
@@ -184,8 +183,7 @@ namespace UI.Core.MvvmBuilder
             // which is provided by the base class.
             var setStatement = new CodeMethodInvokeExpression(new CodeThisReferenceExpression(), "SetProperty", refExpression, new CodePropertySetValueReferenceExpression());
 
-			var property = CreateProperty(propertyName, propertyType, getStatement, setStatement);
-			return property;
+			return CreateProperty(propertyName, propertyType, getStatement, setStatement);
         }
 		
 		/// <summary>
@@ -261,8 +259,7 @@ namespace UI.Core.MvvmBuilder
 		{
 			// For example, id becomes _id.
 			var backingName = string.Format("_{0}", fieldName);
-			var backingField = new CodeMemberField(fieldType, backingName);
-			return backingField;
+			return new CodeMemberField(fieldType, backingName);
 
 		}
 
