@@ -305,8 +305,7 @@ namespace UI.Core
 
             foreach (ViewConfiguration viewConfiguration in result.Value.ViewConfigurations) 
             { 
-                var pv = viewConfiguration.GetPropertiesValues();
-                foreach(var item in pv) 
+                foreach(var item in viewConfiguration.GetPropertiesValues()) 
                 { 
                     dic.Add(item.Key, item.Value); 
                 } 

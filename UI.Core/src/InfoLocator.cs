@@ -87,12 +87,12 @@ namespace UI.Core
 			var currentItem = ToolTipObjects.FirstOrDefault(x => x.Key == ToolTipObject.Id);
 			// Satellites are entries keyed "<id>.<something>", such as the per-item tips added by
 			// LocateCompositeInfo.
-			var satteliteItems = ToolTipObjects.Where(x => x.Key != ToolTipObject.Id && x.Key.StartsWith(string.Format("{0}.", ToolTipObject.Id)));
+			var satelliteItems = ToolTipObjects.Where(x => x.Key != ToolTipObject.Id && x.Key.StartsWith(string.Format("{0}.", ToolTipObject.Id)));
 			HelpObject = new HelpObject();
 			HelpObject.Title = currentItem.Value.ToolTipHeader;
 			HelpObject.DescriptionHeader = currentItem.Value.DescriptionHeader;
 			HelpObject.DescriptionBody = currentItem.Value.DescriptionBody;
-			foreach (var satellite in satteliteItems )
+			foreach (var satellite in satelliteItems )
 			{
 				HelpObject.SatelliteHelpObjects.Add(satellite.Value);
 			}

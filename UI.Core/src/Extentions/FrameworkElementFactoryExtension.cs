@@ -143,20 +143,18 @@ namespace UI.Core.Extentions
             if (maxValueField == null)
                 throw new NotSupportedException(typeof(T).Name);
 
-            var maxValue = (T)maxValueField.GetValue(null);
-            return maxValue;
+            return (T)maxValueField.GetValue(null);
         }
         /// <summary>
         /// Same as GetMaxValue but for MinValue.
         /// </summary>
         private static T GetMinValue<T>()
         {
-            var maxValueField = typeof(T).GetField("MinValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-            if (maxValueField == null)
+            var minValueField = typeof(T).GetField("MinValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            if (minValueField == null)
                 throw new NotSupportedException(typeof(T).Name);
 
-            var maxValue = (T)maxValueField.GetValue(null);
-            return maxValue;
+            return (T)minValueField.GetValue(null);
         }
     }
 }

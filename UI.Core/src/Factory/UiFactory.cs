@@ -123,13 +123,13 @@ namespace UI.Core.Factory {
                                 groupbox => {
                                     // The inner grid gets one row per inner control in a single
                                     // column, which matches the rows AppendControlsToGrid assigns.
-                                    var groupboxSettings = new GridSettings();
-                                    groupboxSettings.RowsNumber = groupBoxSettings.InnerControlsSettings.Count;
-                                    groupboxSettings.ColumnsNumber = 1;
+                                    var gridSettings = new GridSettings();
+                                    gridSettings.RowsNumber = groupBoxSettings.InnerControlsSettings.Count;
+                                    gridSettings.ColumnsNumber = 1;
 
                                     // If the inner grid or its children fail, the whole group box
                                     // case fails, not just the grid.
-                                    return CreateUiControl(groupboxSettings)
+                                    return CreateUiControl(gridSettings)
                                         .OnSuccess(
                                             groupboxgrid => AppendControlsToGrid(
                                                 groupboxgrid, 

@@ -57,17 +57,17 @@ namespace UI.Core.Localization
 				.GetEntryAssembly()
 				.ToResult()
 				.OnSuccess(assembly =>
-					GetEmbededCulture(assembly)
+					GetEmbeddedCulture(assembly)
 					.ToResult("Not found")
-					.OnSuccess(embededCulture =>
+					.OnSuccess(embeddedCulture =>
 					{
-						_cultureInfos.Add(embededCulture);
+						_cultureInfos.Add(embeddedCulture);
 					})
 					.OnSuccess(() => 
 					GetSatteliteCultureInfos(assembly)
-					.OnSuccess(satteliteCultures => 
+					.OnSuccess(satelliteCultures => 
 					{
-						_cultureInfos.AddRange(satteliteCultures);
+						_cultureInfos.AddRange(satelliteCultures);
 					})));
 		}
 
@@ -82,7 +82,7 @@ namespace UI.Core.Localization
 				stringCollection.Add(item.Name);
 			}
 
-			var satteliteCultureInfos = new List<CultureInfo>();
+			var satelliteCultureInfos = new List<CultureInfo>();
 			var cultures = CultureInfo.GetCultures(CultureTypes.NeutralCultures | CultureTypes.SpecificCultures);
 			foreach (var culture in cultures)
 			{
@@ -100,24 +100,24 @@ namespace UI.Core.Localization
 				{
 					continue;
 				}
-				satteliteCultureInfos.Add(culture);
+				satelliteCultureInfos.Add(culture);
 			}
-			return Result.Ok(satteliteCultureInfos);
+			return Result.Ok(satelliteCultureInfos);
 		}
 
-		private Maybe<CultureInfo> GetEmbededCulture(Assembly assembly)
+		private Maybe<CultureInfo> GetEmbeddedCulture(Assembly assembly)
 		{
-			CultureInfo embededCulture = null;
+			CultureInfo embeddedCulture = null;
 			var customAttributes = assembly.GetCustomAttributes(typeof(NeutralResourcesLanguageAttribute), false);
 			if (customAttributes.Length > 0)
 			{
 				var neutralResourcesCultureAttribute = (NeutralResourcesLanguageAttribute)customAttributes[0];
 				if (!string.IsNullOrEmpty(neutralResourcesCultureAttribute.CultureName))
 				{
-					embededCulture = new CultureInfo(neutralResourcesCultureAttribute.CultureName);
+					embeddedCulture = new CultureInfo(neutralResourcesCultureAttribute.CultureName);
 				}
 			}
-			return embededCulture;
+			return embeddedCulture;
 		}
 
 		/// <summary>
@@ -128,8 +128,7 @@ namespace UI.Core.Localization
 		{
 			var assemblyName = Assembly.GetEntryAssembly().GetName().Name;
 			var keyPath = string.Format("{0}:Resources:{1}", assemblyName, key);
-			var value = LocExtension.GetLocalizedValue<T>(keyPath, null, null);
-			return value;
+			return LocExtension.GetLocalizedValue<T>(keyPath, null, null);
 		}
 
 		/// <summary>

@@ -14,9 +14,9 @@ namespace UI.Core.Factory.GeneratedControls
         {
             // The instance only supplies GenerateControl; the element type comes from the generic
             // argument.
-            return new GridRowGeneratedControl()
+            return new GridColumnGeneratedControl()
                 .GenerateControl<ColumnDefinition>()
-                .OnSuccess(row => row.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto));
+                .OnSuccess(column => column.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto));
         }
     }
 }

@@ -17,13 +17,13 @@ namespace UI.Core.Factory.GeneratedControls
         {
             // Relative or absolute paths are both accepted; a malformed path makes the Uri
             // constructor throw before any Result is returned.
-            var converter = new BitmapImage();
-            converter.BeginInit();
-            converter.UriSource = new Uri(imageSource, UriKind.RelativeOrAbsolute);
-            converter.EndInit();
-            return new DockPanelGeneratedControl()
+            var bitmap = new BitmapImage();
+            bitmap.BeginInit();
+            bitmap.UriSource = new Uri(imageSource, UriKind.RelativeOrAbsolute);
+            bitmap.EndInit();
+            return new ImageGeneratedControl()
                 .GenerateControl<Image>()
-                .OnSuccess(image => image.SetValue(Image.SourceProperty, converter))
+                .OnSuccess(image => image.SetValue(Image.SourceProperty, bitmap))
                 .OnSuccess(image => image.SetValue(Image.StretchProperty, Stretch.Fill));
         }
     }
