@@ -1,5 +1,5 @@
 // Stand-in for the maker's WPF base library: the converter and the user controls, with just the
-// dependency properties that UICore's generated controls set.
+// dependency properties that UI.Core's generated controls set.
 using System;
 using System.Globalization;
 using System.Windows;
